@@ -1,0 +1,13 @@
+namespace OrchardCore.DataPipelines.Models;
+
+/// <summary>
+/// Lifecycle state of a whole pipeline run.
+/// </summary>
+public enum DataPipelineRunStatus
+{
+    Queued,
+    Running,
+    Succeeded,
+    Failed,
+    Cancelled,
+}
