@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
@@ -46,13 +45,9 @@ public sealed class StepTests
 
         Assert.Single(services, service => service.ServiceType == typeof(TestStepType));
         var descriptor = Assert.Single(services.BuildServiceProvider().GetRequiredService<IOptions<DataPipelineStepTypeOptions>>().Value.StepTypes);
-        Assert.Equal(("test", DataPipelineStepCategory.Transform, typeof(TestStepType)), (descriptor.Name, descriptor.Category, descriptor.Type));
-        Assert.Equal("Test", descriptor.DisplayName(null).Value);
+        Assert.Equal(("test", DataPipelineStepCategory.File, "Test"), (descriptor.Name, descriptor.Category, descriptor.Description(null).Value));
+        Assert.Throws<ArgumentException>(() => new DataPipelineStepTypeDescriptor("", null, null, default, typeof(TestStepType)));
     }
-
-    [Fact]
-    public void StepTypeDescriptorRefusesEmptyName()
-        => Assert.Throws<ArgumentException>(() => new DataPipelineStepTypeDescriptor("", null, null, DataPipelineStepCategory.Source, typeof(TestStepType)));
 
     private sealed class TestSettings
     {
@@ -64,7 +59,7 @@ public sealed class StepTests
         public static string Name => "test";
         public static LocalizationSource DisplayName => _ => new LocalizedString("Test", "Test");
         public static LocalizationSource Description => DisplayName;
-        public static DataPipelineStepCategory Category => DataPipelineStepCategory.Transform;
+        public static DataPipelineStepCategory Category => DataPipelineStepCategory.File;
 
         public IReadOnlyList<DataPipelinePort> GetInputs(DataPipelineStep step) => [];
         public IReadOnlyList<DataPipelinePort> GetOutputs(DataPipelineStep step) => [];

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Microsoft.Extensions.DependencyInjection;
 using OrchardCore.Localization;
 
 namespace OrchardCore.DataPipelines.SharedLinks;
@@ -44,5 +45,14 @@ public sealed class SharedLinkHandlerOptions
         }
 
         return this;
+    }
+
+    /// <summary>
+    /// The handler registered for the kind, resolved from the services; null when there is none.
+    /// </summary>
+    public ISharedLinkHandler GetHandler(string kind, IServiceProvider services)
+    {
+        var descriptor = _handlers.Find(handler => handler.Kind == kind);
+        return descriptor is null ? null : (ISharedLinkHandler)services.GetRequiredService(descriptor.Type);
     }
 }

@@ -1,8 +1,5 @@
 namespace OrchardCore.DataPipelines.Steps;
 
-/// <summary>
-/// Counts of the records and files that a step has handled.
-/// </summary>
 public sealed class DataPipelineStepMetrics
 {
     public long Records { get; set; }

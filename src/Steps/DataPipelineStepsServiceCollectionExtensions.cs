@@ -6,8 +6,7 @@ namespace OrchardCore.DataPipelines.Steps;
 public static class DataPipelineStepsServiceCollectionExtensions
 {
     /// <summary>
-    /// Registers the step type as scoped and adds its descriptor, read from its static members,
-    /// through options.
+    /// Registers the step type as scoped and adds its descriptor through options.
     /// </summary>
     public static IServiceCollection AddDataPipelineStepType<TStepType>(this IServiceCollection services)
         where TStepType : class, IDataPipelineStepType
