@@ -1,6 +1,8 @@
 using System;
 using System.Security.Claims;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.DependencyInjection;
 using OrchardCore.DataPipelines.SharedLinks;
 using OrchardCore.Email;
@@ -105,6 +107,19 @@ public sealed class SharedLinkManagerTests
         Assert.Equal([second.Link], links);
         Assert.Equal(4, (await _manager.ListAsync("", 0, 10)).TotalCount);
         Assert.Equal(3, (await _manager.ListAsync(TestHandler.Kind, "r1")).Count);
+    }
+
+    [Fact]
+    public async Task ControllerOpensTheLinkThroughItsHandlerOrSaysWhyNot()
+    {
+        var result = await CreateAsync();
+        var controller = ActivatorUtilities.CreateInstance<SharedLinksController>(_services);
+        controller.ControllerContext.HttpContext = new DefaultHttpContext { RequestServices = _services.CreateScope().ServiceProvider };
+
+        Assert.Equal("r1", Assert.IsType<ContentResult>(await controller.Open(result.Link.LinkId, TokenOf(result))).Content);
+        Assert.Equal(1, result.Link.Uses);
+        var refused = Assert.IsType<ObjectResult>(await controller.Open(result.Link.LinkId, TokenOf(result) + "x"));
+        Assert.Equal((404, "InvalidToken"), (refused.StatusCode, refused.Value));
     }
 
     private sealed class TestClock : TimeProvider
